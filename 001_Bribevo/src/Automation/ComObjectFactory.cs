@@ -1,0 +1,32 @@
+using System;
+using System.Diagnostics.Contracts;
+
+namespace Bribevo.Automation
+{
+	/// <summary>
+	/// 名前からCOMオブジェクトのインスタンスを作成するファクトリ静的クラスです。
+	/// </summary>
+	public static class ComObjectFactory
+	{
+		/// <summary>
+		/// オブジェクトの種類と、それに関するサーバを指定してCOMオブジェクトのインスタンスを生成します
+		/// </summary>
+		/// <param name="progId">オブジェクトの名前</param>
+		/// <param name="comServer">オブジェクトに関連付けられたサーバの名前。nullの場合はローカルサーバ</param>
+		/// <returns>オブジェクトのインスタンス</returns>
+		/// <exception cref="ArgumentException">progIdがnullまたは空の場合の例外</exception>
+		public static object CreateObject(string progId, string comServer = null)
+		{
+			Contract.Requires<ArgumentException>(!String.IsNullOrEmpty(progId));
+
+			// With no server name given, the local registration is used. The true argument makes
+			// an unknown ProgID throw instead of returning null.
+			var type = String.IsNullOrEmpty(comServer)
+				? Type.GetTypeFromProgID(progId, true)
+				: Type.GetTypeFromProgID(progId, comServer, true);
+			var obj = Activator.CreateInstance(type);
+			// A null instance is reported as an ObjectCreationException for that type.
+			return Gate.NotNull(obj, () => new ObjectCreationException(type));
+		}
+	}
+}
