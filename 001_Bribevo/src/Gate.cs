@@ -95,7 +95,7 @@ namespace Bribevo
 		/// <exception cref="InvalidOperationException"><typeparamref name="T"/>が<see cref="Nullable{T}"/>で、<paramref name="value"/>に <c>null</c> が格納されています</exception>
 		/// <exception cref="InvalidOperationException"><typeparamref name="T"/>が<see cref="Nullable{T}"/>でなく、<paramref name="value"/> が <c>null</c> です</exception>
 		/// <returns><paramref name="value"/></returns>
-		public static T NotNull<T>(T value)
+		public static T NotNull<T>(this T value)
 		{
 			// For a Nullable<T> with no value this compares true; for a value type that is not
 			// nullable it is always false, so the value passes.

@@ -28,7 +28,7 @@ public abstract class ExcelObject : AutomationObject
     /// This hides the base member so that only this assembly and derived types can reach the raw
     /// COM object.
     /// </summary>
-    protected internal new object Object
+    protected internal new dynamic Object
     {
         get { return base.Object; }
     }

@@ -46,7 +46,7 @@ namespace Bribevo.Automation
 		/// <summary>
 		/// オートメーションオブジェクトを返す
 		/// </summary>
-		protected object Object
+		protected dynamic Object
 		{
 			get { return automationObject; }
 		}

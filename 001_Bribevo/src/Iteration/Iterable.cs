@@ -107,7 +107,7 @@ namespace Bribevo.Iteration {
 
             return ToEnumerableIterator(source.Begin(), source.End());
         }
-        public static IEnumerable<T> ToEnumerable<T>(IIterator<T> first, IIterator<T> last) {
+        public static IEnumerable<T> ToEnumerable<T>(this IIterator<T> first, IIterator<T> last) {
             Contract.Requires<ArgumentNullException>(first != null);
             Contract.Requires<ArgumentNullException>(last != null);
 

@@ -1,11 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Linq = System.Linq.Expressions;
 using System.Reflection;
 using System.Diagnostics.Contracts;
 
 namespace Bribevo.Spiritual.Appendix {
+  using Linq = System.Linq.Expressions;
 
   /// <summary>
   /// Expression構築支援クラス. 

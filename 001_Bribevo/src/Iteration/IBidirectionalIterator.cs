@@ -1,0 +1,11 @@
+namespace Bribevo.Iteration
+{
+	public interface IBidirectionalIterator : IIterator
+	{
+		void MovePrev();
+	}
+
+	public interface IBidirectionalIterator<T> : IIterator<T>, IBidirectionalIterator
+	{
+	}
+}

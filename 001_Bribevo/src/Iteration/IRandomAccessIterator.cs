@@ -1,0 +1,7 @@
+namespace Bribevo.Iteration
+{
+	public interface IRandomAccessIterator<T> : IBidirectionalIterator<T>
+	{
+		int Index { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Bribevo.Iteration
+{
+	public interface IReWritableIterator<T> : IIterator<T>
+	{
+		new T Current { get; set; }
+	}
+}
