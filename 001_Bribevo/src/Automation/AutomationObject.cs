@@ -66,7 +66,10 @@ namespace Bribevo.Automation
 		/// <param name="obj">オートメーションオブジェクト</param>
 		protected virtual void ReleaseObject(object obj)
 		{
-			System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+			if (System.Runtime.InteropServices.Marshal.IsComObject(obj))
+			{
+				System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+			}
 		}
 		#endregion
 

@@ -45,7 +45,11 @@
                   // The finalizer path skips release and only marks the wrapper disposed.
                   if (disposing && obj != null)
                   {
-                      System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+                      if (System.Runtime.InteropServices.Marshal.IsComObject(obj))
+                      {
+                          System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+                      }
+                      obj = null;
                   }
               }
           }

@@ -57,7 +57,7 @@ namespace Bribevo.Collections
 			if (!TryGetValue(key1, out inner) || inner == null)
 			{
 				inner = Gate.NotNull(this.factory());
-				base.Add(key1, inner); // register
+				base[key1] = inner; // register
 			}
 			// Add throws if key2 already exists. Setting through the indexer never overwrites an
 			// existing pair.

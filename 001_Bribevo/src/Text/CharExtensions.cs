@@ -31,7 +31,7 @@ namespace Bribevo.Text
 		{
 			// 2010年現在の情報
 			// http://ja.wikipedia.org/wiki/CJK統合漢字
-			return 0x3400 <= ch && ch <= 0x4DFF;
+			return 0x3400 <= ch && ch <= 0x4DBF;
 		}
 
 		/// <summary>

@@ -36,6 +36,12 @@ namespace Bribevo.Iteration.Auxiliaries
 			this.it = it;
 			this.source = source;
 			this.traits = traits;
+
+			// Like MoveNext, start on an element the traits accept or on the end.
+			while (InRange && !traits.Filter(it.Current))
+			{
+				it.MoveNext();
+			}
 		}
 
 		/// <summary>
@@ -141,7 +147,7 @@ namespace Bribevo.Iteration.Auxiliaries
 
 				// Stepping a copy leaves this instance's position unchanged.
 				WrappedIterator<TSrc, TDst> _it = Utility.Copy(this);
-				while (_it.InRange && _it.Equals(other))
+				while (_it.InRange && !_it.Equals(other))
 				{
 					_it.MoveNext();
 					result++;
@@ -209,8 +215,8 @@ namespace Bribevo.Iteration.Auxiliaries
 		/// <returns>コピー</returns>
 		public object Clone()
 		{
-			// The copy holds the same it reference as this one.
-			return new WrappedIterator<TSrc, TDst>(source, it, traits);
+			// The copy gets its own copy of it, so moving one never moves the other.
+			return new WrappedIterator<TSrc, TDst>(source, Utility.Copy(it), traits);
 		}
 		#endregion
 
