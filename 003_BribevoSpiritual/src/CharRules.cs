@@ -80,10 +80,10 @@ namespace Bribevo.Spiritual
                     else if (!m) break;
                     else
                     {
-                        // Matching on a copy leaves i at the separator when the separator is
-                        // absent, so the loop ends without consuming it.
+                        // Matching on a copy leaves i at the separator when the separator is absent
+                        // or no digit follows it, so the loop ends without consuming it.
                         var sep = _SeqEq(Utility.Copy(i), c.Last, numberGroupSeparator);
-                        if (!sep.Match) break;
+                        if (!sep.Match || sep.Iterator.Equals(c.Last) || !char.IsDigit(sep.Iterator.Current)) break;
                         m = false;
                         i = sep.Iterator;
                     }

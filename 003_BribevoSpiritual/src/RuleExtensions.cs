@@ -121,10 +121,9 @@ namespace Bribevo.Spiritual
 			Contract.Requires<ArgumentNullException>(grammer != null, "grammer", "grammer != null");
 			Contract.Requires<ArgumentNullException>(iterable != null, "iterable", "iterable != null");
 
-			// The context copies Begin and End, so parsing starts from its own copy of the begin
-			// iterator.
+			// Parsing starts on a copy of the context's begin, so First itself never moves.
 			var context = new RuleContext<T, A>(iterable.Begin(), iterable.End(), arg);
-			var result = grammer.Run(context.First, context);
+			var result = grammer.Run(context.First.Copy(), context);
 
 			return result;
 		}
@@ -141,7 +140,7 @@ namespace Bribevo.Spiritual
 			Contract.Requires<ArgumentNullException>(iterable != null, "iterable", "iterable != null");
 
 			var context = new RuleContext<T, A>(iterable.Begin(), iterable.End(), arg);
-			var result = rule.Rule(context.First, context, skip ?? Rules<T, A>.NoSkip);
+			var result = rule.Rule(context.First.Copy(), context, skip ?? Rules<T, A>.NoSkip);
 
 			return result;
 		}

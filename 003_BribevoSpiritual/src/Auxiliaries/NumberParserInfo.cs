@@ -218,7 +218,7 @@ namespace Bribevo.Spiritual.Auxiliaries
 				case ' ' : return true;
 				default : return false;
 				}
-			});
+			}, 0);
 
 			if(Styles.HasFlag(NumberStyles.AllowLeadingWhite))
 				expr = white % expr;

@@ -29,9 +29,9 @@ namespace Bribevo.Spiritual.Auxiliaries
 			where A : class
 		{
 			return delegate(Iter::IBidirectionalIterator<T> i, Spirit::RuleContext<T, A> c, Rules<T, A>.SkipFunc s) {
-				// Copied before the match so the action sees the first element consumed, not the
-				// one after it.
-				var orig_i = i.Copy();
+				// Copied and skipped before the match so the action sees the first element
+				// consumed, not skipped white space or the one after it.
+				var orig_i = s(i.Copy(), c);
 
 				var r = inner(i, c, s);
 				if(r.Match)
@@ -50,7 +50,7 @@ namespace Bribevo.Spiritual.Auxiliaries
 			Contract.Requires<ArgumentNullException>(conv != null, "conv", "conv != null");
 
 			return delegate(Iter::IBidirectionalIterator<T> i, Spirit::RuleContext<T, A> c, Rules<T, A>.SkipFunc s) {
-				var orig_i = i.Copy();
+				var orig_i = s(i.Copy(), c);
 
 				var result = inner(i, c, s);
 				// A throwing converter or action, such as Filter's rejection, turns the match into
@@ -116,7 +116,7 @@ namespace Bribevo.Spiritual.Auxiliaries
 				if(!r1.Match)
 					return r1;
 
-				var r2 = right(r1.Iterator, c, s);
+				var r2 = right(r1.Iterator.Copy(), c, s);
 
 				return r2;
 			};
@@ -134,7 +134,7 @@ namespace Bribevo.Spiritual.Auxiliaries
 				// fails, that failure is returned, so zero matches means no match.
 				while(r.Match) {
 					prev = r;
-					r = inner(r.Iterator, c, s);
+					r = inner(r.Iterator.Copy(), c, s);
 				}
 
 				return prev;
@@ -154,7 +154,7 @@ namespace Bribevo.Spiritual.Auxiliaries
 				var r = prev;
 				while(r.Match) {
 					prev = r;
-					r = inner(r.Iterator, c, s);
+					r = inner(r.Iterator.Copy(), c, s);
 				}
 
 				return prev;
