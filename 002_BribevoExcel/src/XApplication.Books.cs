@@ -8,7 +8,7 @@ namespace Bribevo.Excel
 		private readonly XWorksheets sheets;
 
 		public XWorkbook(XApplication application)
-			: this(application, application.ActiveBook) { }
+			: this(application, (object)application.ActiveBook.Object) { }
 
 		internal XWorkbook(XApplication application, object workbook)
 			: base(application, workbook)

@@ -32,7 +32,7 @@ namespace Bribevo.Excel
 
             if (dir == XDirection.ToLeft)
             {
-                return -(x.Column - y.Column);
+                return x.Column - y.Column;
             }
 
             if (dir == XDirection.ToRight)
@@ -41,7 +41,7 @@ namespace Bribevo.Excel
             }
 
             // Up and any other direction land here: x.Row 7 and y.Row 3 give 4.
-            return -(x.Row - y.Row);
+            return x.Row - y.Row;
         }
     }
 }

@@ -26,11 +26,11 @@ namespace Bribevo.Excel {
             // Copying the delegate first keeps a handler removed on another thread from leaving a
             // null between the check and the call.
             var rangeChangedTemp = rangeChanged;
-            if (rangeChangedTemp != null)
+            if (rangeChangedTemp != null && EventsEnabled)
                 rangeChangedTemp(range_);
         }
 
-        public bool EventsEnabled { get; set; }
+        public bool EventsEnabled { get; set; } = true;
 
         public void SetupEventBinding() {
             // Guards against attaching a second event hookup, which would raise each change twice.

@@ -21,9 +21,19 @@ namespace Bribevo.Automation
 
 			// With no server name given, the local registration is used. The true argument makes
 			// an unknown ProgID throw instead of returning null.
-			var type = String.IsNullOrEmpty(comServer)
-				? Type.GetTypeFromProgID(progId, true)
-				: Type.GetTypeFromProgID(progId, comServer, true);
+			Type type;
+			try
+			{
+				type = String.IsNullOrEmpty(comServer)
+					? Type.GetTypeFromProgID(progId, true)
+					: Type.GetTypeFromProgID(progId, comServer, true);
+			}
+			catch (PlatformNotSupportedException) when (AppContext.GetData(progId) is string typeName)
+			{
+				// Without COM the ProgID resolves through the runtime setting of that name, whose
+				// value is the assembly-qualified name of the class to create.
+				type = Type.GetType(typeName, true);
+			}
 			var obj = Activator.CreateInstance(type);
 			// A null instance is reported as an ObjectCreationException for that type.
 			return Gate.NotNull(obj, () => new ObjectCreationException(type));

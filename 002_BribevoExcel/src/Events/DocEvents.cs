@@ -88,7 +88,10 @@ public sealed class DocEvents : IDocEvents, IEventBindable<XWorksheet>, IDisposa
         if (connectionCookie != 0)
         {
             connectionPoint.Unadvise(connectionCookie);
-            Marshal.ReleaseComObject(connectionPoint);
+            if (Marshal.IsComObject(connectionPoint))
+            {
+                Marshal.ReleaseComObject(connectionPoint);
+            }
             connectionPoint = null;
             connectionCookie = 0;
         }

@@ -48,14 +48,26 @@ namespace Bribevo.Excel.Iteration
 
         public XRangeLinerIterator Begin()
         {
-            return new XRangeLinerIterator(this.range, this.direction, 0);
+            return new XRangeLinerIterator(this.range, this.direction, Position(0));
         }
 
         public XRangeLinerIterator End()
         {
             // A null end gives a null iterator, marking an open-ended walk.
             return this.end == null ? null :
-                                      new XRangeLinerIterator(this.range, this.direction, (int)this.end);
+                                      new XRangeLinerIterator(this.range, this.direction, Position((int)this.end));
+        }
+
+        /// <summary>
+        /// Up and ToLeft walk from the far end of the range, so their step 0 is its last row or column.
+        /// </summary>
+        private int Position(int step)
+        {
+            if (direction == XDirection.Up || direction == XDirection.ToLeft)
+            {
+                return (direction.IsVirtical() ? range.Rows.Count : range.Columns.Count) - 1 - step;
+            }
+            return step;
         }
 
         #endregion

@@ -40,10 +40,10 @@ namespace Bribevo.Excel.Iteration
 				Gate.Positive(index);
 
 				// Vertical directions index the container directly; horizontal ones pick a column
-				// on the container's row.
+				// on the container's first row.
 				return direction == XDirection.Down || direction == XDirection.Up
 					? container[index]
-					: container[container.Row, index];
+					: container[0, index];
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace Bribevo.Excel.Iteration
 			return other is XRangeLinerIterator
 				&& container == ((XRangeLinerIterator)other).container
 				&& direction == ((XRangeLinerIterator)other).direction
-				? ((XRangeLinerIterator)other).index - index
+				? (((XRangeLinerIterator)other).index - index) * shift
 				: (int?)null;
 		}
 
