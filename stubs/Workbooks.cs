@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -44,9 +43,8 @@ namespace Microsoft.Office.Interop.Excel
                 var fields = lines[row].Split(',');
                 for (int column = 0; column < fields.Length; column++)
                 {
-                    double number;
-                    object value = double.TryParse(fields[column], NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : fields[column];
-                    sheet.Store(row + 1, column + 1, value as string == "" ? null : value, null);
+                    // a field is taken as if typed into the cell
+                    sheet.Cells[row + 1, column + 1].Formula = fields[column];
                 }
             }
             return Register(book);

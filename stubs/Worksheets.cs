@@ -54,9 +54,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public Range Range(string cell1, string cell2)
         {
-            var a = Cells[cell1];
-            var b = Cells[cell2];
-            return new Range(this, Math.Min(a.Top, b.Top), Math.Min(a.Left, b.Left), Math.Max(a.Bottom, b.Bottom), Math.Max(a.Right, b.Right));
+            return Cells[cell1, cell2];
         }
 
         internal object GetValue(int row, int column)
