@@ -129,9 +129,11 @@ namespace Microsoft.Office.Interop.Excel
             sheet.Book.Activate(sheet);
         }
 
+        /// <summary>Rows, columns, or cells left to right, then down; lazily, so a whole sheet can be walked.</summary>
         public IEnumerator GetEnumerator()
         {
-            return Enumerable.Range(1, Count).Select(i => this[i]).GetEnumerator();
+            if (items != Items.Cells) return Enumerable.Range(1, Count).Select(i => this[i]).GetEnumerator();
+            return Enumerable.Range(Top, Height).SelectMany(r => Enumerable.Range(Left, Width), (r, c) => new Range(sheet, r, c, r, c)).GetEnumerator();
         }
 
         public class Edge

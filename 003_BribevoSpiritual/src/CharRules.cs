@@ -66,6 +66,7 @@ namespace Bribevo.Spiritual
             S.Requires<ArgumentOutOfRangeException>(max == -1 || min <= max, null, "max == -1 || min <= max");
             var x = new RuleHolder<char, A>((i, c, s) =>
             {
+                i = s(i, c);
                 bool m = false;
                 int count = 0;
                 while (!i.Equals(c.Last))

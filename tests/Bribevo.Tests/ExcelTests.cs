@@ -111,6 +111,7 @@ namespace Bribevo.Tests
                 Assert.Equal("$B$1:$C$1", sheet[0, 1].To(sheet[0, 2]).Address);
                 Assert.Equal(1048576, sheet.Rows.Count);
                 Assert.Equal(16384, sheet.Columns.Count);
+                Assert.Equal(new[] { "$A$1", "$B$1", "$C$1" }, sheet.Take(3).Select(r => r.Address));
 
                 Assert.Equal(sheet.Cells["B1"], sheet[0, 1]);
                 var other = app.Workbooks.CreateNew().Worksheets[0];

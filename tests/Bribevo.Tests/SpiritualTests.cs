@@ -84,6 +84,7 @@ namespace Bribevo.Tests
             Assert.Equal(2, Stop(C.IntegralDigits().Run("12,".AsIterable(), log)));
             Assert.Equal(5, Stop(C.IntegralDigits().Run("1,234,".AsIterable(), log)));
             Assert.False(C.IntegralDigits(",", 5).Run("1,234".AsIterable(), log).Match);
+            Assert.Equal(7, Stop(('=' % C.IntegralDigits()).Run("= 1,000 ".AsIterable(), log, C.SkipIf(char.IsWhiteSpace))));
             Assert.Equal(10, Stop(C.HexDigits().Run("0123456789AB".AsIterable(), log)));
             Assert.False(C.HexDigits().Run("g".AsIterable(), log).Match);
 
