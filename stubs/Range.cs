@@ -133,7 +133,7 @@ namespace Microsoft.Office.Interop.Excel
         public IEnumerator GetEnumerator()
         {
             if (items != Items.Cells) return Enumerable.Range(1, Count).Select(i => this[i]).GetEnumerator();
-            return Enumerable.Range(Top, Height).SelectMany(r => Enumerable.Range(Left, Width), (r, c) => new Range(sheet, r, c, r, c)).GetEnumerator();
+            return Enumerable.Range(1, Height).SelectMany(r => Enumerable.Range(1, Width), (r, c) => this[r, c]).GetEnumerator();
         }
 
         public class Edge
