@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -122,7 +123,8 @@ namespace Bribevo.Tests
             md[4] = null;
             md[4, "a"] = 1;
             Assert.Equal(1, md[4, "a"]);
-            Assert.Throws<ArgumentException>(() => md.SetValue(1, "a", 0));
+            md[1, "a"] = 12;
+            Assert.Equal(12, md[1, "a"]);
             Assert.Throws<KeyNotFoundException>(() => md[9, "a"]);
             md[5] = null;
             Assert.Throws<KeyNotFoundException>(() => md[5, "a"]);
@@ -414,7 +416,10 @@ namespace Bribevo.Tests
             dynamic root = new DynamicXElement(element);
             dynamic items = root.item;
             int one = items[0];
-            double two = items[1];
+            double two;
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { two = items[1]; } finally { CultureInfo.CurrentCulture = culture; }
             bool flag = root.flag;
             Assert.Equal(1, one);
             Assert.Equal(2.5, two);

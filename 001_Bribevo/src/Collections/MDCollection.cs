@@ -59,9 +59,8 @@ namespace Bribevo.Collections
 				inner = Gate.NotNull(this.factory());
 				base[key1] = inner; // register
 			}
-			// Add throws if key2 already exists. Setting through the indexer never overwrites an
-			// existing pair.
-			inner.Add(key2, value);
+			// An existing pair is overwritten, as a dictionary's indexer does.
+			inner[key2] = value;
 		}
 
 		/// <summary>

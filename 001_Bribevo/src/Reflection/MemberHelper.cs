@@ -62,9 +62,8 @@ namespace Bribevo.Reflection {
             return dict[propertyName];
         }
         /// <summary>
-        /// One dictionary is built per type and shared after that. The cache is a plain Dictionary
-        /// with no lock, so calls from more than one thread can corrupt it, or two calls can race
-        /// to add the same type and throw.
+        /// One dictionary is built per type and shared after that. The cache is a concurrent
+        /// dictionary, so two threads racing on the same type both get the one that was stored.
         /// </summary>
         public static PropertyInfoDictionary GetPropertyInfoDictionary(Type type) {
             Contract.Requires<ArgumentNullException>(type != null);
@@ -76,11 +75,11 @@ namespace Bribevo.Reflection {
             }
             else {
                 var newPid = new PropertyInfoDictionary(type);
-                pidCache.Add(type, newPid);
+                newPid = pidCache.GetOrAdd(type, newPid);
                 return newPid;
             }
         }
 
-        private static Dictionary<Type, PropertyInfoDictionary> pidCache = new Dictionary<Type, PropertyInfoDictionary>();
+        private static System.Collections.Concurrent.ConcurrentDictionary<Type, PropertyInfoDictionary> pidCache = new System.Collections.Concurrent.ConcurrentDictionary<Type, PropertyInfoDictionary>();
     }
 }

@@ -10,10 +10,10 @@
       public static class TypeHelper
       {
           /// <summary>
-          /// Shared across threads without locking; results, including null, are kept per type for
-          /// the process lifetime.
+          /// Shared across threads as a concurrent dictionary; results, including null, are kept per
+          /// type for the process lifetime.
           /// </summary>
-          private static Dictionary<System.Type, System.Type> ienumCache = new Dictionary<System.Type, System.Type>();
+          private static System.Collections.Concurrent.ConcurrentDictionary<System.Type, System.Type> ienumCache = new System.Collections.Concurrent.ConcurrentDictionary<System.Type, System.Type>();
 
           public static System.Type FindIEnumerableT(System.Type seqType)
           {
@@ -23,7 +23,7 @@
               }
 
               System.Type type = FindIEnumerableTCore(seqType);
-              ienumCache.Add(seqType, type);
+              type = ienumCache.GetOrAdd(seqType, type);
 
               return type;
           }

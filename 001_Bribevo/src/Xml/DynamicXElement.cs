@@ -77,13 +77,13 @@ namespace Bribevo.Xml {
                 return true;
             }
             // Numeric and bool conversions parse the text and throw FormatException on text they
-            // cannot parse; double.Parse uses the current culture.
+            // cannot parse; numbers are read in the invariant culture, as XML writes them.
             if (binder.Type == typeof(int)) {
-                result = int.Parse(this.el.Value);
+                result = int.Parse(this.el.Value, System.Globalization.CultureInfo.InvariantCulture);
                 return true;
             }
             if (binder.Type == typeof(double)) {
-                result = double.Parse(this.el.Value);
+                result = double.Parse(this.el.Value, System.Globalization.CultureInfo.InvariantCulture);
                 return true;
             }
             if (binder.Type == typeof(bool)) {

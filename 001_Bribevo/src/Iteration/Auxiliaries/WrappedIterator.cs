@@ -248,9 +248,9 @@ namespace Bribevo.Iteration.Auxiliaries
 		/// <returns>ハッシュ化した値</returns>
 		public override int GetHashCode()
 		{
-			// Hashing uses source and traits but not the position, so iterators at different
-			// positions can share a hash.
-			return source.GetHashCode() ^ traits.GetHashCode();
+			// Hashing uses traits alone: Equals compares position and traits but not source, so
+			// equal iterators share a hash, and so can iterators at different positions.
+			return traits.GetHashCode();
 		}
 		#endregion
 	}
