@@ -94,7 +94,7 @@ namespace Bribevo.Excel {
         //
         public XRange this[int rowIndex, int columnIndex] {
             get {
-                // Row and column indexes here are one-based, unlike the zero-based sheet indexer.
+                // Row and column indexes here are zero-based, like XRange's, which the cells indexer shifts.
                 Gate.Positive(rowIndex);
                 Gate.Positive(columnIndex);
                 VerifyNotDisposed();
