@@ -114,6 +114,8 @@ namespace Bribevo.Tests
             Assert.True(money[(a, v) => a.Others.Add(v)].Run("(¤12.5)".AsIterable(), nums).Match);
             Assert.True(N.Digits().ToConvertible(s => s.Length)[(a, v) => a.Others.Add(v)].Run("4321".AsIterable(), nums).Match);
             Assert.Equal(new object[] { 1234.5m, 31, -12.5m, 4 }, nums.Others);
+            Assert.Equal(3, Stop(grouped.Run("12-".AsIterable(), nums)));
+            Assert.Equal(3, Stop(money.Run("12-".AsIterable(), nums)));
             IEnumerable<char> lazy = null;
             var digits = N.Digits().ToConvertible((IEnumerable<char> s) => s)[(a, v) => lazy = v];
             Assert.True((digits % N.Eq('x')).Run("12x".AsIterable(), nums).Match);
@@ -206,6 +208,17 @@ namespace Bribevo.Tests
             Assert.Equal(typeof(bool), builder.Current.Type);
             var test = Expression.Lambda<Func<bool>>(Expression.Block(new[] { x }, assign, builder.Pop())).Compile();
             Assert.False(test());
+
+            builder.Constant(1);
+            builder.ArrayLength(Expression.Constant(new[] { 5, 6 }));
+            builder.Add();
+            builder.ArrayIndex(Expression.Constant(new[] { 5, 6 }), Expression.Constant(1));
+            builder.Add();
+            Assert.Equal(9, Expression.Lambda<Func<int>>(builder.Pop()).Compile()());
+            builder.Rethrow();
+            builder.Throw(Expression.Constant(new Exception()));
+            Assert.Equal(ExpressionType.Throw, builder.Pop().NodeType);
+            Assert.Equal(ExpressionType.Throw, builder.Pop().NodeType);
 
             Assert.Throws<InvalidOperationException>(() => builder.Add());
             builder.Constant(1);

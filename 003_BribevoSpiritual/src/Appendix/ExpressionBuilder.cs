@@ -14,9 +14,9 @@ namespace Bribevo.Spiritual.Appendix {
   public sealed class ExpressionBuilder {
 
     /// <summary>
-    /// Holds the partially built tree. Every operation takes its operands off the top and pushes
-    /// exactly one result, so a finished build leaves the whole expression as the single remaining
-    /// entry.
+    /// Holds the partially built tree. Every operation takes its operands off the top, unless they
+    /// are given as arguments, and pushes exactly one result, so a finished build leaves the whole
+    /// expression as the single remaining entry.
     /// </summary>
     private readonly Stack<Linq.Expression> exprStack =
       new Stack<Linq.Expression>();
@@ -273,9 +273,6 @@ namespace Bribevo.Spiritual.Appendix {
     }
 
     public void ArrayLength(Linq.Expression array) {
-      Gate.NotEmpty(exprStack);
-
-      var operand = exprStack.Pop();
       var unary = Linq.Expression.ArrayLength(array);
       exprStack.Push(unary);
     }
@@ -293,33 +290,21 @@ namespace Bribevo.Spiritual.Appendix {
     }
 
     public void Rethrow() {
-      Gate.NotEmpty(exprStack);
-
-      var operand = exprStack.Pop();
       var unary = Linq.Expression.Rethrow();
       exprStack.Push(unary);
     }
 
     public void Rethrow(Type type) {
-      Gate.NotEmpty(exprStack);
-
-      var operand = exprStack.Pop();
       var unary = Linq.Expression.Rethrow(type);
       exprStack.Push(unary);
     }
 
     public void Throw(Linq.Expression value) {
-      Gate.NotEmpty(exprStack);
-
-      var operand = exprStack.Pop();
       var unary = Linq.Expression.Throw(value);
       exprStack.Push(unary);
     }
 
     public void Throw(Linq.Expression value, Type type) {
-      Gate.NotEmpty(exprStack);
-
-      var operand = exprStack.Pop();
       var unary = Linq.Expression.Throw(value, type);
       exprStack.Push(unary);
     }
@@ -569,12 +554,6 @@ namespace Bribevo.Spiritual.Appendix {
 
     public void ArrayIndex(
         Linq.Expression array, Linq.Expression index) {
-      Gate.NotEmpty(exprStack);
-
-      var right = exprStack.Pop();
-      Gate.NotEmpty(exprStack);
-      
-      var left = exprStack.Pop();
       var binary = Linq.Expression.ArrayIndex(array, index);
       exprStack.Push(binary);
     }

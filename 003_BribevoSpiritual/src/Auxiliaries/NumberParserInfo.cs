@@ -61,7 +61,8 @@ namespace Bribevo.Spiritual.Auxiliaries
 
 		/// <summary>
 		/// Wraps a number in the currency layouts chosen by CurrencyNegativePattern and
-		/// CurrencyPositivePattern; a bare number is still accepted as the last choice.
+		/// CurrencyPositivePattern; the bare or signed number is left to Sign, so a trailing sign is
+		/// still read.
 		/// </summary>
 		RuleHolder<char, NumberFormatInfo> Currency(RuleHolder<char, NumberFormatInfo> n)
 		{
@@ -104,10 +105,10 @@ namespace Bribevo.Spiritual.Auxiliaries
 				}
 
 				// Choices are tried left to right, so the negative layout wins over the positive
-				// one and over the plain number.
-				return neg | pos | n;
+				// one.
+				return neg | pos;
 			} else
-				return n;
+				return Rules<char, NumberFormatInfo>.Fail;
 		}
 
 		/// <summary>
