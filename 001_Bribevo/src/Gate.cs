@@ -124,8 +124,7 @@ namespace Bribevo
 			{
 				// A factory that returns null still produces an exception instead of throwing
 				// null.
-				Exception throwable = exceptionFactory() ?? new InvalidOperationException(Error.E_NULL);
-				throw throwable;
+				throw exceptionFactory() ?? new InvalidOperationException(Error.E_NULL);
 			}
 
 			return value;
@@ -256,8 +255,7 @@ namespace Bribevo
 		{
 			// Exceptions from func are retried, but a null result is not; it fails right after the
 			// first call that returns it.
-			T result = NotNull(Retry(func, retry));
-			return result;
+			return NotNull(Retry(func, retry));
 		}
 		#endregion
 	}

@@ -5,12 +5,11 @@
       public static class Utility
       {
           public static T Copy<T>(this T value) where T : class, System.ICloneable
-      {
+          {
               // Clone returns object; the cast throws if an implementation returns another type.
               Contract.Requires<System.ArgumentNullException>(value != null, nameof(value));
 
-              T result = (T)value.Clone();
-              return result;
+              return (T)value.Clone();
           }
 
           /// <summary>

@@ -23,7 +23,7 @@ namespace Bribevo.Automation
 		/// <summary>
 		/// 破棄された時に通知するイベント
 		/// </summary>
-		private EventHandler at;
+		private EventHandler disposedHandler;
 
 		/// <summary>
 		/// 破棄されたか
@@ -86,13 +86,13 @@ namespace Bribevo.Automation
 		{
 			add
 			{
-				// Lock-free add: the combined delegate is published only if at has not changed
+				// Lock-free add: the combined delegate is published only if disposedHandler has not changed
 				// since it was read; otherwise the loop retries with the newer value.
-				for (EventHandler handler1 = at, handler2, handler3 = null; ; handler1 = handler3)
+				for (EventHandler handler1 = disposedHandler, handler2, handler3 = null; ; handler1 = handler3)
 				{
 					handler2 = handler1;
 					handler3 = Interlocked.CompareExchange<EventHandler>(
-						ref at,
+						ref disposedHandler,
 						(EventHandler)Delegate.Combine(handler2, value),
 						handler2);
 
@@ -106,11 +106,11 @@ namespace Bribevo.Automation
 			remove
 			{
 				// Same compare-and-swap retry as add, so a concurrent add or remove is never lost.
-				for (EventHandler handler1 = at, handler2, handler3 = null; ; handler1 = handler3)
+				for (EventHandler handler1 = disposedHandler, handler2, handler3 = null; ; handler1 = handler3)
 				{
 					handler2 = handler1;
 					handler3 = Interlocked.CompareExchange<EventHandler>(
-						ref at,
+						ref disposedHandler,
 						(EventHandler)Delegate.Remove(handler2, value),
 						handler2);
 
@@ -160,18 +160,17 @@ namespace Bribevo.Automation
 
 					if (automationObject != null)
 					{
-						object _obj = automationObject;
 						// PreReleaseObject runs while the automation object is still held, so
 						// subclasses can release dependants first.
 						PreReleaseObject();
-						ReleaseObject(_obj);
+						ReleaseObject(automationObject);
 						automationObject = null;
 
-						if (at != null)
+						if (disposedHandler != null)
 						{
 							// Disposed is raised only when an automation object was actually
 							// released; a null object means no notification.
-							at(this, EventArgs.Empty);
+							disposedHandler(this, EventArgs.Empty);
 						}
 					}
 				}

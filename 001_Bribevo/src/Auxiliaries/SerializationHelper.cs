@@ -19,8 +19,7 @@ namespace Bribevo.Auxiliaries
 		public static T GetValue<T>(this SerializationInfo info, string name)
 		{
 			// The cast throws InvalidCastException if the stored value cannot be converted to T.
-			T r = (T)info.GetValue(name, typeof(T));
-			return r;
+			return (T)info.GetValue(name, typeof(T));
 		}
 
 		/// <summary>

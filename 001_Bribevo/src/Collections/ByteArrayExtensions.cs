@@ -18,8 +18,7 @@ namespace Bribevo.Collections
 		/// <returns>変換した文字列</returns>
 		public static string ToBase64String(this byte[] source)
 		{
-			var result = Convert.ToBase64String(source);
-			return result;
+			return Convert.ToBase64String(source);
 		}
 
 		/// <summary>
@@ -35,9 +34,7 @@ namespace Bribevo.Collections
 		public static char[] ToBase32CharArray(this byte[] source)
 		{
 			// Each byte is split into 5-bit groups, and each group indexes the character table.
-			var nbitValues = source.ToNbitValues(5);
-			var result = nbitValues.Select(x => Base32Chars[x]).ToArray();
-			return result;
+			return source.ToNbitValues(5).Select(x => Base32Chars[x]).ToArray();
 		}
 		
 		/// <summary>

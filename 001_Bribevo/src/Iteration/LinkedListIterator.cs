@@ -25,8 +25,7 @@
 
           private bool EqualsCore(LinkedListIterator<T> other)
           {
-              bool result = node == other.node;
-              return result;
+              return node == other.node;
           }
 
           public T Current
@@ -87,13 +86,13 @@
               {
                   // IndexOf is called on the list for each node, so this costs time linear in the
                   // list length.
-                  int my = container.IndexOf(node);
-                  int no = container.IndexOf(i.node);
+                  int thisIndex = container.IndexOf(node);
+                  int otherIndex = container.IndexOf(i.node);
 
-                  if (my >= 0 && no >= 0)
+                  if (thisIndex >= 0 && otherIndex >= 0)
                   {
                       // Positive when other lies after this one: indices 1 and 4 give 3.
-                      return no - my;
+                      return otherIndex - thisIndex;
                   }
               }
 

@@ -838,7 +838,7 @@ namespace Bribevo.Linq
         public static IEnumerable<T> DefaultIfEmpty<T>(this IEnumerable<T> source, Func<T> defaultValue)
         {
             Contract.Requires<ArgumentNullException>(source != null, "source");
-            Contract.Requires<ArgumentNullException>(defaultValue != null, "action");
+            Contract.Requires<ArgumentNullException>(defaultValue != null, "defaultValue");
 
             // Any() starts one enumeration of source here. When source is not empty it is returned
             // as is, so callers enumerate it again from the start.
@@ -1047,8 +1047,7 @@ namespace Bribevo.Linq
         /// </summary>
         public static string Stringize(this IEnumerable<string> values, string separator)
         {
-            var result = string.Join(separator, values);
-            return result;
+            return string.Join(separator, values);
         }
 
         /// <summary>
@@ -1056,8 +1055,7 @@ namespace Bribevo.Linq
         /// </summary>
         public static string Stringize<T>(this IEnumerable<T> values, string separator)
         {
-            var result = string.Join(separator, values);
-            return result;
+            return string.Join(separator, values);
         }
 
         /// <summary>

@@ -44,16 +44,14 @@ namespace Bribevo.Linq
 		{
 			// Each enumeration runs the expression again through the provider. A result that is
 			// not IEnumerable<T> becomes null here.
-			var tempobj = this.provider.Execute(this.expression) as IEnumerable<T>;
-			return Gate.NotNull(tempobj).GetEnumerator();
+			return Gate.NotNull(this.provider.Execute(this.expression) as IEnumerable<T>).GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
 			// Uses the non-generic IEnumerable so that results without a typed sequence can still
 			// be enumerated.
-			var tempobj = this.provider.Execute(this.expression) as IEnumerable;
-			return Gate.NotNull(tempobj).GetEnumerator();
+			return Gate.NotNull(this.provider.Execute(this.expression) as IEnumerable).GetEnumerator();
 		}
 
 		public Type ElementType { get { return typeof(T); } }

@@ -42,8 +42,7 @@ namespace Bribevo.Reflection {
              
             // A null type is not checked here and goes straight to the CodeTypeReference
             // constructor.
-            var result = provider.GetTypeOutput(new CodeTypeReference(type));
-			return result;
+            return provider.GetTypeOutput(new CodeTypeReference(type));
 		}
 	}
 }

@@ -27,8 +27,7 @@ namespace Bribevo.Reflection {
         public static MemberInfo GetMemberInfo<T>(Expression<Func<T>> expr) {
             Contract.Requires<ArgumentNullException>(expr != null);
 
-            var result = expr.GetMemberInfoCore();
-            return result;
+            return expr.GetMemberInfoCore();
         }
         /// <summary>
         /// Unwraps lambdas and quotes until it reaches a member access; a conversion such as a
@@ -68,15 +67,11 @@ namespace Bribevo.Reflection {
         public static PropertyInfoDictionary GetPropertyInfoDictionary(Type type) {
             Contract.Requires<ArgumentNullException>(type != null);
 
-            PropertyInfoDictionary pidCacheValue = null;
             if (pidCache.ContainsKey(type)) {
-                pidCacheValue = pidCache[type];
-                return pidCacheValue;
+                return pidCache[type];
             }
             else {
-                var newPid = new PropertyInfoDictionary(type);
-                newPid = pidCache.GetOrAdd(type, newPid);
-                return newPid;
+                return pidCache.GetOrAdd(type, new PropertyInfoDictionary(type));
             }
         }
 

@@ -22,10 +22,7 @@
                   return ienumCache[seqType];
               }
 
-              System.Type type = FindIEnumerableTCore(seqType);
-              type = ienumCache.GetOrAdd(seqType, type);
-
-              return type;
+              return ienumCache.GetOrAdd(seqType, FindIEnumerableTCore(seqType));
           }
 
           [ContractVerification(false)]
@@ -47,11 +44,11 @@
                       return type;
                   }
               }
-              System.Type[] inferfaces = seqType.GetInterfaces();
+              System.Type[] interfaces = seqType.GetInterfaces();
 
               // Searches the interfaces first, then walks base types up to object; null means none
               // was found.
-              System.Type test = inferfaces.SelectFirstAsEnumerable(FindIEnumerableTCore, y => y != null).DefaultIfEmpty(() =>
+              return interfaces.SelectFirstAsEnumerable(FindIEnumerableTCore, y => y != null).DefaultIfEmpty(() =>
               {
                   if (seqType.BaseType != null && seqType.BaseType != typeof(object))
                   {
@@ -59,8 +56,6 @@
                   }
                   return null;
               }).First();
-
-              return test;
           }
 
           public static object GetDefaultOf(System.Type type)
@@ -73,9 +68,7 @@
               LambdaExpression lambda = Expression.Lambda(e);
               // Compiling a lambda returning default(type) gives null for reference types and a
               // zeroed value for value types.
-              object obj = lambda.Compile().DynamicInvoke();
-
-              return obj;
+              return lambda.Compile().DynamicInvoke();
           }
 
           public static System.Type GetElementType(System.Type seqType)

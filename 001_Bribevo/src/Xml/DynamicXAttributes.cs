@@ -38,10 +38,8 @@ namespace Bribevo.Xml
 		{
 			// Always succeeds: a missing attribute yields an empty sequence, not an error, and the
 			// query is deferred, so it reflects the element when it is enumerated.
-			var a = from x in el.Attributes(binder.Name)
-					select x.Value;
-
-			result = a;
+			result = from x in el.Attributes(binder.Name)
+					 select x.Value;
 			return true;
 		}
 

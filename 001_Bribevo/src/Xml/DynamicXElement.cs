@@ -46,8 +46,7 @@ namespace Bribevo.Xml {
             }
             // A lone "@" is not an attribute lookup and is treated as a child name.
             if (name.StartsWith("@") && 1 < name.Length) {
-                var attrValues = this.el.Attributes(name.Substring(1)).Select(x => x.Value);
-                result = attrValues;
+                result = this.el.Attributes(name.Substring(1)).Select(x => x.Value);
                 return true;
             }
             var childName = this.ns.GetName(name);
