@@ -16,16 +16,14 @@ public static class XExtensions
         Contract.Requires<ArgumentNullException>(grid != null, "grid");
 
         var rows = grid.Rows;
-        IIterable<XRangeLinerIterator> ret = new XRangeLinerIterable(rows, rows.Count, XDirection.Down);
-        return ret;
+        return new XRangeLinerIterable(rows, rows.Count, XDirection.Down);
     }
 
     public static IEnumerable<object> ToDynamicRows(this IXGrid source)
     {
         Contract.Requires<ArgumentNullException>(source != null, "source");
 
-        IEnumerable<object> ret = ToDynamicRowsIterator(source);
-        return ret;
+        return ToDynamicRowsIterator(source);
     }
     /// <summary>
     /// The split into a separate iterator method makes the null check run at call time; a yield
@@ -45,8 +43,7 @@ public static class XExtensions
         Contract.Requires<ArgumentNullException>(source != null, "source");
         Contract.Requires<ArgumentNullException>(rowToModel != null, "rowToModel");
 
-        IEnumerable<TModel> ret = ToModelsIterator<TModel>(source, rowToModel);
-        return ret;
+        return ToModelsIterator<TModel>(source, rowToModel);
     }
     /// <summary>
     /// One DynamicRow is reused and only its CurrentRow advances, so rowToModel must copy values
@@ -70,26 +67,25 @@ public static class XExtensions
         Contract.Requires<ArgumentNullException>(begin != null, "begin");
         Contract.Requires<ArgumentNullException>(end != null, "end");
 
-        var result = begin.Worksheet.Range(begin, end);
-        return result;
+        return begin.Worksheet.Range(begin, end);
     }
 
     public static XRange ToEnd(this XRange begin, XDirection dir)
     {
-        Contract.Requires<ArgumentNullException>(begin != null, "cell");
+        Contract.Requires<ArgumentNullException>(begin != null, "begin");
  
         // Calls the COM Range.End property with dir cast to int, so XDirection values must match
         // Excel's direction constants.
-        var r1 = new XRange(begin.Worksheet, (object)((dynamic)begin.Object).End[(int)dir]);
+        var end = new XRange(begin.Worksheet, (object)begin.Object.End[(int)dir]);
         try
         {
-            return To(begin, r1);
+            return To(begin, end);
         }
         finally
         {
             // The edge cell is only needed to build the combined range and is released once the
             // combined range exists.
-            r1?.Dispose();
+            end.Dispose();
         }
     }
 }

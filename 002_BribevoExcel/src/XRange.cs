@@ -30,8 +30,8 @@ namespace Bribevo.Excel
 
                 if (String.IsNullOrEmpty(endAddress))
                 {
-                    var address = this.Object[beginAddress];
-                    return new XRange(worksheet, address);
+                    var range = this.Object[beginAddress];
+                    return new XRange(worksheet, range);
                 }
                 else
                 {
@@ -54,10 +54,7 @@ namespace Bribevo.Excel
         public string FullAddress { 
             get
             { 
-                var RowAbsolute = true;
-                var ColumnAbsolute = true;
-                var External = true;
-                return GetAddress(RowAbsolute, ColumnAbsolute, External);
+                return GetAddress(RowAbsolute: true, ColumnAbsolute: true, External: true);
             }
         }
 
@@ -101,8 +98,7 @@ namespace Bribevo.Excel
                 // Only the row is shifted; the column stays a letter string passed through to
                 // Excel unchanged.
                 dynamic range = this.Object[rowIndex + 1, columnIndex];
-                var x = new XRange(worksheet, range);
-                return x;
+                return new XRange(worksheet, range);
             }
         }
 
@@ -115,8 +111,7 @@ namespace Bribevo.Excel
                 // The wrapper is created once and cached, so repeated calls return the same XRange
                 // instance.
                 if (this.columns == null) {
-                    dynamic c = this.Object.Columns;
-                    this.columns = new XRange(this.worksheet, c);
+                    this.columns = new XRange(this.worksheet, this.Object.Columns);
                 }
                 return this.columns;
             }
@@ -129,8 +124,7 @@ namespace Bribevo.Excel
                 VerifyNotDisposed();
 
                 if (this.rows == null) {
-                    dynamic r = this.Object.Rows;
-                    this.rows = new XRange(this.worksheet, r);
+                    this.rows = new XRange(this.worksheet, this.Object.Rows);
                 }
 
                 return this.rows;
@@ -159,7 +153,7 @@ namespace Bribevo.Excel
         /// equal cell references on different sheets stay unequal.
         /// </summary>
         public bool Equals(XRange other) {
-            if ((object)other == null) return false;
+            if (other == null) return false;
             return this.FullAddress == other.FullAddress;
         }
 

@@ -50,7 +50,7 @@ namespace Bribevo.Excel
                          // in ChangeType.
                          object value = this.row[x.Index];
                          return value == null ? default(T) :
-                                                (T)Convert.ChangeType(this.row[x.Index], typeof(T));
+                                                (T)Convert.ChangeType(value, typeof(T));
                      })
                      .First();
         }

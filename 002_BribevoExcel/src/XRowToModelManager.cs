@@ -11,9 +11,9 @@ namespace Bribevo.Excel
         /// Returns the property whose row-to-model attribute Index equals the given number, or null
         /// when none matches.
         /// </summary>
-        public static PropertyInfo GetPropertyInfoByIndex(Type type, int rownum)
+        public static PropertyInfo GetPropertyInfoByIndex(Type type, int index)
         {
-            return MemberHelper.GetPropertyInfoDictionary(type).FindByA<XRowToModelPropertyAttribute>(a => a.Index == rownum)
+            return MemberHelper.GetPropertyInfoDictionary(type).FindByA<XRowToModelPropertyAttribute>(a => a.Index == index)
                                                                 .FirstOrDefault();
         }
     }

@@ -39,8 +39,7 @@ namespace Bribevo.Excel
                 throw new System.IO.FileNotFoundException(Bribevo.Messages.Error.E_FILE_NOT_FOUND, filepath);
             }
             object wb = Object.Open(filepath);
-            var book = new XWorkbook(Application, wb);
-            return book;
+            return new XWorkbook(Application, wb);
         }
 
         public IEnumerator<XWorkbook> GetEnumerator()

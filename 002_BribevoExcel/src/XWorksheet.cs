@@ -22,12 +22,12 @@ namespace Bribevo.Excel {
 
         internal void RaiseRangeChanged(object range) {
             // The range is wrapped even when no handler is subscribed.
-            var range_ = new XRange(this, range);
+            var xrange = new XRange(this, range);
             // Copying the delegate first keeps a handler removed on another thread from leaving a
             // null between the check and the call.
-            var rangeChangedTemp = rangeChanged;
-            if (rangeChangedTemp != null && EventsEnabled)
-                rangeChangedTemp(range_);
+            var handler = rangeChanged;
+            if (handler != null && EventsEnabled)
+                handler(xrange);
         }
 
         public bool EventsEnabled { get; set; } = true;
@@ -76,8 +76,7 @@ namespace Bribevo.Excel {
             // Both ends are passed by address, so begin and end may come from any XRange whose
             // address this sheet can resolve.
             object range = Object.Range(begin.Address, end.Address);
-            var xrange = new XRange(this, range);
-            return xrange;
+            return new XRange(this, range);
         }
 
         public XWorkbook Workbook { get { return workbook; } }
@@ -107,8 +106,7 @@ namespace Bribevo.Excel {
                 Contract.Requires<ArgumentNullException>(columnIndex != null, "columnIndex");
                 Gate.Positive(rowIndex);
                 VerifyNotDisposed();
-                var cell = cells[rowIndex, columnIndex];
-                return cell;
+                return cells[rowIndex, columnIndex];
             }
         }
 

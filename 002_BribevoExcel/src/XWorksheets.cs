@@ -9,7 +9,7 @@ namespace Bribevo.Excel {
         internal XWorksheets(XWorkbook workbook, object sheets)
             : base(workbook.Application, sheets) {
             this.workbook = workbook;
-            }
+        }
 
         public XWorksheet this[int index] {
             get {

@@ -107,14 +107,14 @@ public class DynamicXRange : DynamicObject, INotifyPropertyChanged
     /// Listener exceptions are swallowed so that a faulty handler can never undo a cell write that
     /// already happened.
     /// </summary>
-    void NotifyPropertyChanged(string prpertyName)
+    void NotifyPropertyChanged(string propertyName)
     {
         try
         {
             var handler = PropertyChanged;
             if (handler != null)
             {
-                handler(this, new PropertyChangedEventArgs(prpertyName));
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
         catch (Exception)

@@ -11,7 +11,7 @@ namespace Bribevo.Excel.Events
 	/// because the COM sink is bound by these ids, not by method names.
 	/// </summary>
 	[Guid("00024411-0000-0000-C000-000000000046")]
-	[TypeLibType(4112)]
+	[TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
 	[ComImport]
 	[ComVisible(true)]
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
