@@ -51,7 +51,7 @@ namespace Bribevo.Spiritual
 
         public static RuleHolder<char, A> Digits(int min = 1, int max = -1)
         {
-            return While((Func<char, bool>)char.IsDigit, min, max);
+            return While(char.IsDigit, min, max);
         }
 
         /// <summary>
@@ -64,38 +64,37 @@ namespace Bribevo.Spiritual
             S.Requires<ArgumentNullException>(numberGroupSeparator != null, "numberGroupSeparator", "numberGroupSeparator != null");
             S.Requires<ArgumentOutOfRangeException>(0 <= min, null, "0 <= min");
             S.Requires<ArgumentOutOfRangeException>(max == -1 || min <= max, null, "max == -1 || min <= max");
-            var x = new RuleHolder<char, A>((i, c, s) =>
+            return new RuleHolder<char, A>((i, c, s) =>
             {
                 i = s(i, c);
-                bool m = false;
+                bool matched = false;
                 int count = 0;
                 while (!i.Equals(c.Last))
                 {
-                    var x2 = i.Current;
-                    if (char.IsDigit(x2))
+                    var ch = i.Current;
+                    if (char.IsDigit(ch))
                     {
                         i.MoveNext();
-                        m = true;
+                        matched = true;
                         ++count;
                     }
-                    else if (!m) break;
+                    else if (!matched) break;
                     else
                     {
                         // Matching on a copy leaves i at the separator when the separator is absent
                         // or no digit follows it, so the loop ends without consuming it.
                         var sep = _SeqEq(Utility.Copy(i), c.Last, numberGroupSeparator);
                         if (!sep.Match || sep.Iterator.Equals(c.Last) || !char.IsDigit(sep.Iterator.Current)) break;
-                        m = false;
+                        matched = false;
                         i = sep.Iterator;
                     }
                 }
                 // count includes only digits, not separators: "1,234" gives 4. A match needs the
                 // final group to end on a digit and count within min and max.
-                m &= min <= count;
-                if (max != -1) m &= count <= max;
-                return _Result(i, m);
+                matched &= min <= count;
+                if (max != -1) matched &= count <= max;
+                return _Result(i, matched);
             });
-            return x;
         }
 
         /// <summary>

@@ -20,8 +20,7 @@ namespace Bribevo.Spiritual
 		{
 			// A grammar with no skipper runs without skipping. Rule must be set by the derived
 			// class before the grammar is run.
-			var result = Rule.Rule(it, context, Skipper ?? Rules<T, A>.NoSkip);
-			return result;
+			return Rule.Rule(it, context, Skipper ?? Rules<T, A>.NoSkip);
 		}
 
 

@@ -34,9 +34,7 @@ namespace Bribevo.Spiritual
 		{
 			Contract.Requires<ArgumentNullException>(inner != null, "inner", "inner != null");
 
-			var rule = new RuleHolder<T, A>(Core.OneOrMore(inner.Rule));
-
-			return rule;
+			return new RuleHolder<T, A>(Core.OneOrMore(inner.Rule));
 		}
 
 
@@ -46,9 +44,7 @@ namespace Bribevo.Spiritual
 		{
 			Contract.Requires<ArgumentNullException>(inner != null, "inner", "inner != null");
 
-			var rule = new RuleHolder<T, A>(Core.ZeroOrMore(inner.Rule));
-
-			return rule;
+			return new RuleHolder<T, A>(Core.ZeroOrMore(inner.Rule));
 		}
 
 
@@ -58,9 +54,7 @@ namespace Bribevo.Spiritual
 		{
 			Contract.Requires<ArgumentNullException>(inner != null, "inner", "inner != null");
 
-			var rule = new RuleHolder<T, A>(Core.ZeroOrOne(inner.Rule));
-
-			return rule;
+			return new RuleHolder<T, A>(Core.ZeroOrOne(inner.Rule));
 		}
 
 
@@ -123,9 +117,7 @@ namespace Bribevo.Spiritual
 
 			// Parsing starts on a copy of the context's begin, so First itself never moves.
 			var context = new RuleContext<T, A>(iterable.Begin(), iterable.End(), arg);
-			var result = grammer.Run(context.First.Copy(), context);
-
-			return result;
+			return grammer.Run(context.First.Copy(), context);
 		}
 
 
@@ -140,9 +132,7 @@ namespace Bribevo.Spiritual
 			Contract.Requires<ArgumentNullException>(iterable != null, "iterable", "iterable != null");
 
 			var context = new RuleContext<T, A>(iterable.Begin(), iterable.End(), arg);
-			var result = rule.Rule(context.First.Copy(), context, skip ?? Rules<T, A>.NoSkip);
-
-			return result;
+			return rule.Rule(context.First.Copy(), context, skip ?? Rules<T, A>.NoSkip);
 		}
 	}
 }

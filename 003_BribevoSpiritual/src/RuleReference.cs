@@ -161,7 +161,7 @@ namespace Bribevo.Spiritual
 		/// </summary>
 		private RuleResult<T> Invoke(Bribevo.Iteration.IBidirectionalIterator<T> it, RuleContext<T, A> context, Rules<T, A>.SkipFunc skip)
 		{
-			// The role field is read on every parse, not when the reference is combined; this late
+			// The rule field is read on every parse, not when the reference is combined; this late
 			// lookup is what allows recursive grammars.
 			return Rule.Rule.Invoke(it, context, skip);
 		}
@@ -171,32 +171,32 @@ namespace Bribevo.Spiritual
 		/// </summary>
 		private Bribevo.Spiritual.Rules<T, A>.RuleFunc RuleGet
 		{
-			// Operators and indexers use this delegate, never role's function directly, so they
+			// Operators and indexers use this delegate, never rule's function directly, so they
 			// follow later assignments to Rule.
 			get { return Invoke; }
 		}
 
 		/// <summary>
-		/// roleフィールドの内容を構文解析に利用する
+		/// ruleフィールドの内容を構文解析に利用する
 		/// </summary>
 		public IRule<T, A> Rule
 		{
 			get
 			{
-				return role;
+				return rule;
 			}
 			set
 			{
 				// Assigning this after building expressions that use the reference is the expected
 				// way to close a recursive rule.
-				role = value;
+				rule = value;
 			}
 		}
 
 		// IRule<T, A>型のフィールド
-		private IRule<T, A> role;
+		private IRule<T, A> rule;
 
-		// IRuleインターフェースのRuleプロパティが返す、RuleFunc型で、roleフィールド内のルールによって構文解析するメソッドへのポインタ
+		// IRuleインターフェースのRuleプロパティが返す、RuleFunc型で、ruleフィールド内のルールによって構文解析するメソッドへのポインタ
 		Bribevo.Spiritual.Rules<T, A>.RuleFunc IRule<T, A>.Rule
 		{
 			// Explicit interface property: code that sees this only as IRule also gets the

@@ -37,9 +37,9 @@ namespace Bribevo.Spiritual
             new RuleHolder<T, A>((i, c, _) => _True(i));
 
         public static readonly RuleHolder<T, A> EndOfSource =
-            new RuleHolder<T, A>((i, c, _) => 
+            new RuleHolder<T, A>((i, c, s) => 
             {
-                i = _(i, c);
+                i = s(i, c);
                 // An iterator out of range counts as end of source as well as one equal to the
                 // context's end, so both forms of exhausted input match.
                 return _Result(i, !i.InRange || i.Equals(c.Last));
@@ -50,20 +50,17 @@ namespace Bribevo.Spiritual
 
         internal static RuleResult<T> _True(IBidirectionalIterator<T> it)
         {
-            var def = new RuleResult<T>(it, true);
-            return def;
+            return new RuleResult<T>(it, true);
         }
         
         internal static RuleResult<T> _False(IBidirectionalIterator<T> it)
         {
-            var def = new RuleResult<T>(it, false);
-            return def;
+            return new RuleResult<T>(it, false);
         }
 
         internal static RuleResult<T> _Result(IBidirectionalIterator<T> it, bool result)
         {
-            var def = new RuleResult<T>(it, result);
-            return def;
+            return new RuleResult<T>(it, result);
         }
 
         /// <summary>
@@ -183,10 +180,9 @@ namespace Bribevo.Spiritual
         {
             S.Requires<ArgumentOutOfRangeException>(0 <= min, null, "0 <= min");
             S.Requires<ArgumentOutOfRangeException>(max == -1 || min <= max, null, "max == -1 || min <= max");
-            RuleFunc r1 = null, r2 = null;
             if (max == -1)
             {
-                if (r1 == null) r1 =
+                RuleFunc unbounded =
                     (i, c, s) => 
                     {
                         i = s(i, c);
@@ -200,11 +196,11 @@ namespace Bribevo.Spiritual
                         // when fewer than min elements matched, with the iterator still past them.
                         return _Result(i, min <= x);
                     };
-                return new RuleHolder<T, A>(r1);
+                return new RuleHolder<T, A>(unbounded);
             }
             else
             {
-                if (r2 == null) r2 =
+                RuleFunc bounded =
                     (i, c, s) => 
                     {
                         i = s(i, c);
@@ -215,7 +211,7 @@ namespace Bribevo.Spiritual
                             i.MoveNext();
                         return _Result(i, min <= x);
                     };
-                return new RuleHolder<T, A>(r2);
+                return new RuleHolder<T, A>(bounded);
             }
         }
 

@@ -117,27 +117,27 @@ namespace Bribevo.Spiritual.Auxiliaries
 		/// </summary>
 		RuleHolder<char, NumberFormatInfo> DigitsBody()
 		{
-			var rr = Styles.HasFlag(NumberStyles.AllowThousands)
+			var body = Styles.HasFlag(NumberStyles.AllowThousands)
 				   ? CharRules<NumberFormatInfo>.IntegralDigits(FormatInfo.NumberGroupSeparator, 1, -1)
 				   : CharRules<NumberFormatInfo>.Digits(1, -1);
 
 			if(Styles.HasFlag(NumberStyles.AllowDecimalPoint)) {
-				var c = CharRules<NumberFormatInfo>.Eq(FormatInfo.NumberDecimalSeparator);
+				var point = CharRules<NumberFormatInfo>.Eq(FormatInfo.NumberDecimalSeparator);
 				// The decimal separator must be followed by at least one digit, so "12." leaves
 				// the point unconsumed.
-				var x = c % CharRules<NumberFormatInfo>.Digits(1, -1);
+				var fraction = point % CharRules<NumberFormatInfo>.Digits(1, -1);
 
-				rr %= x.ZeroOrOne();
+				body %= fraction.ZeroOrOne();
 			}
 
 			if(Styles.HasFlag(NumberStyles.AllowExponent)) {
 				var e = Rules<char, NumberFormatInfo>.Case('e', 'E');
-				var ee = e % Sign(CharRules<NumberFormatInfo>.Digits(1, -1));
+				var exponent = e % Sign(CharRules<NumberFormatInfo>.Digits(1, -1));
 
-				rr %= ee.ZeroOrOne();
+				body %= exponent.ZeroOrOne();
 			}
 
-			return rr;
+			return body;
 		}
 
 
@@ -145,8 +145,7 @@ namespace Bribevo.Spiritual.Auxiliaries
 		{
 			// Currency comes first, so a currency form is preferred over the sign-only form when
 			// both match.
-			var p = Currency(n) | Sign(n);
-			return p;
+			return Currency(n) | Sign(n);
 		}
 
 
@@ -162,12 +161,11 @@ namespace Bribevo.Spiritual.Auxiliaries
 			return new RuleHolder<char, A>(delegate(Iteration.IBidirectionalIterator<char> i, RuleContext<char, A> c, Rules<char, A>.SkipFunc s) {
 				// The inner rules run with the format info as their argument while keeping the
 				// caller's range bounds.
-				var n = c.RebindArg<NumberFormatInfo>(FormatInfo);
+				var numberContext = c.RebindArg<NumberFormatInfo>(FormatInfo);
 
 				// Skipping is always off here so that the caller's skipper cannot drop characters
 				// inside the number.
-				var result = parser(i, n, Rules<char, NumberFormatInfo>.NoSkip);
-				return result;
+				return parser(i, numberContext, Rules<char, NumberFormatInfo>.NoSkip);
 			});
 		}
 

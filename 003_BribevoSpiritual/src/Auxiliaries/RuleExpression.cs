@@ -116,9 +116,7 @@ namespace Bribevo.Spiritual.Auxiliaries
 				if(!r1.Match)
 					return r1;
 
-				var r2 = right(r1.Iterator.Copy(), c, s);
-
-				return r2;
+				return right(r1.Iterator.Copy(), c, s);
 			};
 		}
 
