@@ -53,12 +53,10 @@ namespace Bribevo.Reflection
 
 			// The query is deferred, so attributes are read again each time the result is
 			// enumerated.
-			var result = from x in this
-						 // プロパティの <TAttribute> を見つけられるだけ見つけて、何かの条件に一致していたら
-						 where x.GetCustomAttributes(typeof(TAttribute), false).Cast<TAttribute>().Any(predicate)
-						 select x;
-
-			return result;
+			return from x in this
+				   // プロパティの <TAttribute> を見つけられるだけ見つけて、何かの条件に一致していたら
+				   where x.GetCustomAttributes(typeof(TAttribute), false).Cast<TAttribute>().Any(predicate)
+				   select x;
 		}
 
 		/// <summary>
