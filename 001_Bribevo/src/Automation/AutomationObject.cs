@@ -86,8 +86,8 @@ namespace Bribevo.Automation
 		{
 			add
 			{
-				// Lock-free add: the combined delegate is published only if disposedHandler has not changed
-				// since it was read; otherwise the loop retries with the newer value.
+				// Lock-free add: the combined delegate is published only if disposedHandler has not
+				// changed since it was read; otherwise the loop retries with the newer value.
 				for (EventHandler handler1 = disposedHandler, handler2, handler3 = null; ; handler1 = handler3)
 				{
 					handler2 = handler1;
