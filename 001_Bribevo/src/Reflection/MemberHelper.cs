@@ -67,12 +67,7 @@ namespace Bribevo.Reflection {
         public static PropertyInfoDictionary GetPropertyInfoDictionary(Type type) {
             Contract.Requires<ArgumentNullException>(type != null);
 
-            if (pidCache.ContainsKey(type)) {
-                return pidCache[type];
-            }
-            else {
-                return pidCache.GetOrAdd(type, new PropertyInfoDictionary(type));
-            }
+            return pidCache.GetOrAdd(type, t => new PropertyInfoDictionary(t));
         }
 
         private static System.Collections.Concurrent.ConcurrentDictionary<Type, PropertyInfoDictionary> pidCache = new System.Collections.Concurrent.ConcurrentDictionary<Type, PropertyInfoDictionary>();

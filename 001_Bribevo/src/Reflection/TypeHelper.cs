@@ -17,12 +17,7 @@
 
           public static System.Type FindIEnumerableT(System.Type seqType)
           {
-              if (ienumCache.ContainsKey(seqType))
-              {
-                  return ienumCache[seqType];
-              }
-
-              return ienumCache.GetOrAdd(seqType, FindIEnumerableTCore(seqType));
+              return ienumCache.GetOrAdd(seqType, FindIEnumerableTCore);
           }
 
           [ContractVerification(false)]
